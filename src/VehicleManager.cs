@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System;
+
+
+/// <summary>
+/// Keeps exactly one vehicle active and followed by the camera, chosen by m_currentVehicleIdx. The
+/// vehicles and VehicleRef lists must line up index for index.
+/// </summary>
+public class VehicleManager : MonoBehaviour
+{
+    public RCCCamManager1 ManageCamera;
+    public List<GameObject> vehicles;
+	public List<RCCCarControllerV2> VehicleRef;
+	public int vehicleNum;
+	public int m_currentVehicleIdx ;
+
+	public virtual void Awake()
+	{
+        GC.Collect();
+	}
+	public void GameStart()
+	{
+        // An out-of-range index leaves every vehicle in its current state.
+        if (m_currentVehicleIdx < vehicles.Count)
+        {
+            foreach (RCCCarControllerV2 g in VehicleRef)
+            {
+                g.enabled = false;
+            }
+            foreach (GameObject g in vehicles)
+            {
+                g.SetActive(false);
+            }
+            vehicles[m_currentVehicleIdx].SetActive(true);
+            ManageCamera.target = vehicles[m_currentVehicleIdx].transform;
+            VehicleRef[m_currentVehicleIdx].enabled = true;
+        }
+	}
+
+	public void SelectVehicle( int vehicleIdx )
+	{
+        // Equal to Count passes this check, so an index of Count is stored and fails later when
+        // used.
+        if (vehicleIdx > vehicles.Count)
+        {
+            return;
+        }
+
+		if ( vehicleIdx >= 0 ) {
+			
+			// Acts on the previous index before the new one is stored, so the camera and
+			// controller changes apply to the old vehicle.
+			ManageCamera.target = vehicles[m_currentVehicleIdx].transform;
+			VehicleRef[m_currentVehicleIdx].enabled = true;
+		}
+
+		m_currentVehicleIdx = vehicleIdx;
+	}
+}
