@@ -154,9 +154,9 @@ public class Level
     }
 
     /// <summary>
-    /// The canvas: 23 panels, one tween in each tween group placed in its panel, the complete
-    /// panel's texts, the control, sound and music toggles, the comfort slider, level buttons and
-    /// prompts.
+    /// The canvas: 23 panels, one tween in each tween group placed in its panel (the exit
+    /// dialog's on the canvas, hidden), the complete panel's texts, the control, sound and music
+    /// toggles, the comfort slider, level buttons and prompts.
     /// </summary>
     UIManager Interface()
     {
@@ -173,10 +173,11 @@ public class Level
             ui.PanelList[i].SetActive(false);
         }
         string[] groups = { "HomePage", "GaragePage", "GameInfo", "GameOption", "ModePage", "LevelPage", "Loading", "PlayPage", "PauseOption", "CompletePage", "CrashPage", "TimeOutPage", "ExitPage", "PassangerPage1", "PassangerPage2", "PassangerPage3", "PassangerPage4", "PassangerPage5", "StorePage" };
-        int[] panels = { 1, 11, 8, 9, 2, 3, 4, 5, 6, 7, 12, 13, 14, 15, 17, 18, 19, 20, 21 };
+        int[] panels = { 1, 11, 8, 9, 2, 3, 4, 5, 6, 7, 12, 13, -1, 15, 17, 18, 19, 20, 21 };
         for (int i = 0; i < groups.Length; i++)
         {
-            DOTweenAnimation tween = Add<DOTweenAnimation>(groups[i], ui.PanelList[panels[i]].transform);
+            DOTweenAnimation tween = Add<DOTweenAnimation>(groups[i], panels[i] < 0 ? canvas.transform : ui.PanelList[panels[i]].transform);
+            tween.gameObject.SetActive(panels[i] >= 0);
             tween.duration = 0.5f;
             tween.endValueV3 = new Vector3(0f, 100f, 0f);
             typeof(UIManager).GetField(groups[i]).SetValue(ui, new[] { tween });

@@ -63,7 +63,10 @@ public class AIEventTrigger : MonoBehaviour
         {
 
         }
+        else if (other.gameObject.tag == TagNameIgnore)
+        {
 
+        }
         else if (other.gameObject.GetComponent<LoadUnLoad>())
         {
 

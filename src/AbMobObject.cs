@@ -12,5 +12,9 @@ public class AbMobObject : MonoBehaviour {
     }
     public void AdMobCall(int num)
     {
+        if (AdmobInstance)
+        {
+            AdmobInstance.showAds();
+        }
     }
 }

@@ -83,6 +83,9 @@ public class EdysTargetAI : MonoBehaviour
 
             Target = cameraController.target.gameObject;
         }
+        if (TargetFollow) {
+            m_Target = Target.transform;
+        }
     }
 
     // Update is called once per frame

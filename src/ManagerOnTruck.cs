@@ -285,9 +285,12 @@ public class ManagerOnTruck : MonoBehaviour {
 	}
 	public void DropPassangerOn()
 	{
+		Follow.SetActive(false);
+		FollowDrop.SetActive(true);
 		SObjController[] objs = FindObjectsOfType<SObjController>();
 		foreach (SObjController obj in objs)
 		{
+			obj.FollowOnDrop = true;
 			obj.StartPassage();
 		}
 		

@@ -135,6 +135,7 @@ public class UIManager : MonoBehaviour
         // A missing Controls key reads as 0, so the steering layout is the default.
         SetControls(PlayerPrefs.GetInt("Controls"));
         EarnFreeSubs();
+        SetPanel(StartPanel);
     }
     public void FreeModeChange()
     {
@@ -317,7 +318,8 @@ public class UIManager : MonoBehaviour
                         && PanelList[16].gameObject.activeInHierarchy!= true
                         && PanelList[12].gameObject.activeInHierarchy != true
                         && PanelList[13].gameObject.activeInHierarchy != true
-                        && PanelList[21].gameObject.activeInHierarchy != true)
+                        && PanelList[21].gameObject.activeInHierarchy != true
+                        && PanelList[22].gameObject.activeInHierarchy != true)
                     {
                         Time.timeScale = 1;
                     }

@@ -40,19 +40,15 @@ public class VehicleManager : MonoBehaviour
 
 	public void SelectVehicle( int vehicleIdx )
 	{
-        // Equal to Count passes this check, so an index of Count is stored and fails later when
-        // used.
-        if (vehicleIdx > vehicles.Count)
+        if (vehicleIdx >= vehicles.Count)
         {
             return;
         }
 
 		if ( vehicleIdx >= 0 ) {
 			
-			// Acts on the previous index before the new one is stored, so the camera and
-			// controller changes apply to the old vehicle.
-			ManageCamera.target = vehicles[m_currentVehicleIdx].transform;
-			VehicleRef[m_currentVehicleIdx].enabled = true;
+			ManageCamera.target = vehicles[vehicleIdx].transform;
+			VehicleRef[vehicleIdx].enabled = true;
 		}
 
 		m_currentVehicleIdx = vehicleIdx;

@@ -24,6 +24,27 @@ public abstract class SceneTest
         }
     }
 
+    /// <summary>
+    /// The example's level scene after its first frame.
+    /// </summary>
+    protected static Level Start()
+    {
+        Level level = Level.Build();
+        Engine.Step();
+        return level;
+    }
+
+    /// <summary>
+    /// The level with its five passengers spawned, boarded and seated in bus 0.
+    /// </summary>
+    protected static Level Board()
+    {
+        Level level = Start();
+        level.Buses[0].SpawnPassanger();
+        Run(50);
+        return level;
+    }
+
     protected static T Add<T>(string name, Vector3 position = default(Vector3), Transform parent = null) where T : Component
     {
         GameObject g = new GameObject(name);
