@@ -27,7 +27,7 @@ public static class Program
         level.Vehicles.SelectVehicle(args.Length > 0 ? int.Parse(args[0]) : 0);
         Frame();
         truck = level.Mission.PlayerIns.GetComponent<ManagerOnTruck>();
-        sit = truck.GetComponentInChildrenNamed("Sit");
+        sit = truck.transform.Cast<Transform>().First(t => t.name == "Sit").GetComponent<TriggerNext>();
         Console.WriteLine("Driving " + truck.name + "; the camera follows " + level.Camera.target.name);
 
         Console.WriteLine("At the pick-up stop: the passengers are called");
@@ -62,11 +62,6 @@ public static class Program
         Console.WriteLine("  Passengers:   " + ui.PassangersText.text);
         Console.WriteLine("Currency: " + ui.CurrencyText[0].text);
         return 0;
-    }
-
-    static TriggerNext GetComponentInChildrenNamed(this Component root, string name)
-    {
-        return root.transform.Cast<Transform>().First(t => t.name == name).GetComponent<TriggerNext>();
     }
 
     /// <summary>
