@@ -50,7 +50,7 @@ public abstract class SceneTest
         GameObject g = new GameObject(name);
         g.transform.parent = parent;
         g.transform.position = position;
-        return g.AddComponent<T>();
+        return g.GetComponent<T>() ?? g.AddComponent<T>();
     }
 
     protected static string Log(Action action)
