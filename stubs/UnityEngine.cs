@@ -26,8 +26,7 @@ namespace UnityEngine
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
-            GameObject copy = Engine.Copy(original, position, rotation);
-            return copy;
+            return Engine.Copy(original, position, rotation);
         }
 
         public static void Destroy(Object obj, float t = 0f)
