@@ -561,7 +561,6 @@ namespace UnityEngine
             GameObject g = obj as GameObject;
             if (g != null)
             {
-                ChangeHierarchy(g, () => { });
                 foreach (GameObject x in Tree(g))
                 {
                     if (x.InScene && x.activeInHierarchy)
