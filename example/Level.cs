@@ -77,7 +77,9 @@ public class Level
 
     /// <summary>
     /// The bus at the pick-up stop, facing +z: the door on its right, Follow from the door to the
-    /// Sit point with its five seats, and FollowDrop from the door out to the drop stop's side.
+    /// Sit point, five seats beside it (targets only, their boxes off, so that the seated
+    /// passengers are the Sit point's only children), and FollowDrop from the door out to the
+    /// drop stop's side.
     /// </summary>
     ManagerOnTruck Bus(string name)
     {
@@ -100,8 +102,9 @@ public class Level
         sit.Sit = true;
         for (int s = 0; s < 5; s++)
         {
-            TriggerNext seat = Point("Seat " + s, sit.transform, new Vector3(0f, 0f, -3f - 1.5f * s), 0.5f);
+            TriggerNext seat = Point("Seat " + s, bus.transform, new Vector3(-1f, 0f, 2f - 1.5f * s), 0.5f);
             seat.ClipTrigg = 4;
+            seat.GetComponent<BoxCollider>().enabled = false;
             sit.SittingPosition.Add(seat.gameObject);
         }
         truck.Follow = Obj("Follow", bus.transform);

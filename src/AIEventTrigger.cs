@@ -33,7 +33,7 @@ public class AIEventTrigger : MonoBehaviour
     }
     void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.layer == IgnoreLayer)
+        if ((IgnoreLayer & (1 << other.gameObject.layer)) != 0)
         {
 
         }
@@ -59,7 +59,7 @@ public class AIEventTrigger : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        if (other.gameObject.layer == IgnoreLayer)
+        if ((IgnoreLayer & (1 << other.gameObject.layer)) != 0)
         {
 
         }

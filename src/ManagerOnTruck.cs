@@ -76,6 +76,8 @@ public class ManagerOnTruck : MonoBehaviour {
 	void Start () {
 		SteerInt ();
 		HealthCollideActive = true;
+		m_colliders = GetComponentsInChildren<Collider>(true);
+		m_colLayers = new int[m_colliders.Length];
 	}
 	private void LateUpdate()
 	{
@@ -323,6 +325,7 @@ public class ManagerOnTruck : MonoBehaviour {
 			}
 		}
 		PassangerView.SetActive(false);
+		MissionManager.instance.PassangerCamera();
 		DoorOn = false;
 		healthPoint = MaxHP;
 		ComfortBar = MaxComfort;
@@ -504,7 +507,7 @@ public class ManagerOnTruck : MonoBehaviour {
 		else return to;
 
 	}
-	//to get colliders
+	// The bus's own colliders, filled in Start
 	Collider[] m_colliders = new Collider[0];
 	/// <summary>
 	/// Must be at least as long as m_colliders; it holds each collider's original layer.

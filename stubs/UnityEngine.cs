@@ -195,6 +195,30 @@ namespace UnityEngine
             return gameObject.GetComponent(type);
         }
 
+        /// <summary>
+        /// The components of type T on this object and its children, depth first; inactive
+        /// children only when asked.
+        /// </summary>
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> found = new List<T>();
+            Collect(gameObject, includeInactive, found);
+            return found.ToArray();
+        }
+
+        static void Collect<T>(GameObject g, bool includeInactive, List<T> found)
+        {
+            if (!includeInactive && !g.activeInHierarchy)
+            {
+                return;
+            }
+            found.AddRange(g.components.Where(c => !c.destroyed).OfType<T>());
+            foreach (Transform child in g.transform.children)
+            {
+                Collect(child.gameObject, includeInactive, found);
+            }
+        }
+
         public bool CompareTag(string t)
         {
             return gameObject.tag == t;

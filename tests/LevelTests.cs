@@ -116,10 +116,22 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void ResetCallRemovesThePassengersAndRestoresTheBus()
+    public void ResetCallRemovesThePassengersRestoresTheBusAndLetsANewPickUpSeatFive()
     {
-        Level level = Start();
+        Level level = Board();
         ManagerOnTruck bus = level.Buses[0];
+        bus.ResetCall();
+        Run(1);
+        bus.SpawnPassanger();
+        Run(50);
+        TriggerNext sit = Sit();
+        Assert.Equal(5, sit.Passanger.Distinct().Count(p => p));
+        for (int i = 0; i < 5; i++)
+        {
+            Assert.Equal(sit.SittingPosition[i].transform.position, sit.Passanger[i].transform.position);
+        }
+        Assert.False(bus.DoorOn);
+        Assert.True(level.UI.PanelList[5].activeSelf);
         bus.SpawnPassanger();
         Run(5);
         bus.healthPoint = 40f;
@@ -127,6 +139,7 @@ public class LevelTests : SceneTest
         Run(1);
         Assert.Empty(Object.FindObjectsOfType<SObjController>());
         Assert.False(bus.PassangerView.activeSelf);
+        Assert.True(level.Camera.gameObject.activeSelf);
         Assert.False(bus.Follow.activeSelf);
         Assert.Equal(100f, bus.healthPoint);
         Assert.Equal(100f, level.UI.ComfortBar.value);

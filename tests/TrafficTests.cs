@@ -10,7 +10,7 @@ public class TrafficTests : SceneTest
         BoxCollider box = sensor.gameObject.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = Vector3.one * 1.5f;
-        sensor.IgnoreLayer = 9;
+        sensor.IgnoreLayer = 1 << 9;
         return sensor;
     }
 
@@ -55,15 +55,19 @@ public class TrafficTests : SceneTest
     }
 
     [Fact]
-    public void SensorCountsObstaclesAndSkipsTheIgnoredTagOnEnterAndExit()
+    public void SensorCountsObstaclesAndSkipsTheIgnoredTagAndLayerOnEnterAndExit()
     {
         AIEventTrigger sensor = Sensor(Add<Rigidbody>("Car").transform, Vector3.zero);
         sensor.TagNameIgnore = "Player";
         GameObject obstacle = Obstacle(Vector3.zero);
         GameObject ignored = Obstacle(Vector3.zero, "Player");
+        GameObject layered = Obstacle(Vector3.zero);
+        layered.layer = 9;
         Run(1);
         Assert.True(sensor.TriggerOn);
+        Assert.Equal(1, sensor.ObjCount);
         ignored.transform.position = new Vector3(9f, 0f, 0f);
+        layered.transform.position = new Vector3(0f, 9f, 0f);
         Run(1);
         Assert.True(sensor.TriggerOn);
         Assert.Equal(1, sensor.ObjCount);

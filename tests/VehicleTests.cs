@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -127,14 +128,16 @@ public class VehicleTests : SceneTest
     }
 
     [Fact]
-    public void RayHelpersReturnTheNearestHitOrTheirLimit()
+    public void RayHelpersSkipTheBusAndReturnTheNearestHitOrTheirLimit()
     {
-        ManagerOnTruck bus = Add<ManagerOnTruck>("Bus");
-        Add<BoxCollider>("Wall", new Vector3(0f, 0f, 5f));
-        Add<BoxCollider>("Ignored", new Vector3(0f, 0f, 2f)).gameObject.layer = 2;
-        Assert.Equal(new Vector3(0f, 0f, 4.5f), bus.RaycastOthers(Vector3.zero, new Vector3(0f, 0f, 10f)));
-        Assert.Equal(new Vector3(3f, 0f, 10f), bus.RaycastOthers(new Vector3(3f, 0f, 0f), new Vector3(3f, 0f, 10f)));
-        Assert.Equal(3.5f, bus.SphereRaycastOthers(new Vector3(1.2f, 0f, 0f), Vector3.forward, 1f, 20f), 3);
-        Assert.Equal(20f, bus.SphereRaycastOthers(new Vector3(3f, 0f, 0f), Vector3.forward, 1f, 20f));
+        ManagerOnTruck bus = Start().Buses[0];
+        bus.gameObject.layer = 8;
+        Add<BoxCollider>("Wall", new Vector3(-1f, 1f, 15f));
+        Assert.Equal(new Vector3(-1f, 1f, 14.5f), bus.RaycastOthers(new Vector3(-1f, 1f, -10f), new Vector3(-1f, 1f, 20f)));
+        Assert.Equal(8, bus.gameObject.layer);
+        Assert.Equal(0, Object.FindObjectsOfType<TriggerNext>().First(t => t.Sit).gameObject.layer);
+        Assert.Equal(new Vector3(5f, 1f, 20f), bus.RaycastOthers(new Vector3(5f, 1f, -10f), new Vector3(5f, 1f, 20f)));
+        Assert.Equal(23.5f, bus.SphereRaycastOthers(new Vector3(-1f, 1f, -10f), Vector3.forward, 1f, 40f), 3);
+        Assert.Equal(40f, bus.SphereRaycastOthers(new Vector3(5f, 1f, -10f), Vector3.forward, 1f, 40f));
     }
 }
