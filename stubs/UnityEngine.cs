@@ -201,22 +201,7 @@ namespace UnityEngine
         /// </summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
-            List<T> found = new List<T>();
-            Collect(gameObject, includeInactive, found);
-            return found.ToArray();
-        }
-
-        static void Collect<T>(GameObject g, bool includeInactive, List<T> found)
-        {
-            if (!includeInactive && !g.activeInHierarchy)
-            {
-                return;
-            }
-            found.AddRange(g.components.Where(c => !c.destroyed).OfType<T>());
-            foreach (Transform child in g.transform.children)
-            {
-                Collect(child.gameObject, includeInactive, found);
-            }
+            return Engine.Tree(gameObject).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>().ToArray();
         }
 
         public bool CompareTag(string t)
@@ -542,7 +527,7 @@ namespace UnityEngine
             }
         }
 
-        static List<GameObject> Tree(GameObject g)
+        internal static List<GameObject> Tree(GameObject g)
         {
             List<GameObject> list = new List<GameObject> { g };
             foreach (Transform child in g.transform.children)
