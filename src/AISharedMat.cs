@@ -7,13 +7,13 @@ public class AISharedMat : MonoBehaviour
     public Material ThisMat;
     /// <summary>
     /// Runs when inspector values change. Uses sharedMaterial so no per-renderer copy is made.
-    /// ThisMesh is used whenever ThisSkin is unset.
+    /// ThisMesh, when set, is used whenever ThisSkin is unset.
     /// </summary>
     void OnValidate()
     {
         if(ThisSkin){
             ThisSkin.sharedMaterial = ThisMat;
-        }else{
+        }else if(ThisMesh){
             ThisMesh.sharedMaterial = ThisMat;   
         }
         

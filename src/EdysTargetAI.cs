@@ -158,11 +158,9 @@ public class EdysTargetAI : MonoBehaviour
             // Steer vehicle
             m_vehicle.steerInput = steer;
 
-            // Runs after the steer is written so sensor overrides win.
-            if (TriggerUse)
-            {
-                AICalculation();
-            }
+            // Runs after the steer is written so sensor overrides win. It runs with TriggerUse off
+            // too, since the throttle and speed rules live there.
+            AICalculation();
 
            
         }

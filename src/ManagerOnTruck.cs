@@ -223,24 +223,24 @@ public class ManagerOnTruck : MonoBehaviour {
 	{
 		Follow.SetActive(true);
 		FollowDrop.SetActive(false);
-		PassangerNum.Clear();
-		// Set after Clear, so Count is 0; a negative PassangerCount throws here.
-		PassangerNum.Capacity = PassangerCount;
 
 		if (!SpawnActive)
 		{
 			if (PassangerNum.Count > 0)
 			{
 				PassCount = 0;
+				// PassCount stays 0, so each pass removes the front item until the list is empty.
 				while (PassCount < PassangerNum.Count)
 				{
 					temp = PassangerNum[PassCount];
 					PassangerNum.RemoveAt(PassCount);
 					Destroy(temp);
-					PassCount++;
 
 				}
 			}
+			PassangerNum.Clear();
+			// Set after Clear, so Count is 0; a negative PassangerCount throws here.
+			PassangerNum.Capacity = PassangerCount;
 
 			PassCount = 0;
 			while (PassCount < PassangerCount)
@@ -526,7 +526,8 @@ public class ManagerOnTruck : MonoBehaviour {
 
 	void EnableCollidersRaycast()
 	{
-		for (int i = 0, t = m_colliders.Length; i < t; i++)
+		// In reverse, so an object with several colliders gets back the layer its first one stored.
+		for (int i = m_colliders.Length - 1; i >= 0; i--)
 		{
 			m_colliders[i].gameObject.layer = m_colLayers[i];
 		}

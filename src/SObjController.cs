@@ -119,11 +119,11 @@ public class SObjController : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        // Both checks of Next go through GetComponent<TriggerNext>, so this branch expects a
-        // TriggerNext on the collider even when the object's name is "Follow".
+        // A "Follow" collider without a TriggerNext has no Next, so the passenger is parented to
+        // it below.
         if (other.name == "Follow" || other.GetComponent<TriggerNext>())
         {
-           if(other.GetComponent<TriggerNext>().Next!=null || other.GetComponent<TriggerNext>().Next)
+           if(other.GetComponent<TriggerNext>() && (other.GetComponent<TriggerNext>().Next!=null || other.GetComponent<TriggerNext>().Next))
             {
                 target = other.GetComponent<TriggerNext>().Next.transform;
             }

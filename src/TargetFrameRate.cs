@@ -49,7 +49,7 @@ public class TargetFrameRate : MonoBehaviour
         {
             // Average of per-frame rates since the last refresh. For example, 30 frames at 1/60 s
             // give accum 1800, which is 60 fps.
-            float fps = accum / frames;
+            float fps = accum / Mathf.Max(frames, 1);
             FrameText.text = fps.ToString("f" + Mathf.Clamp(nbDecimal, 0, 10));
             // Green at 30 and above, red above 10, yellow at 10 or below.
             FrameText.color = fps >= 30 ? Color.green : ((fps > 10) ? Color.red : Color.yellow);

@@ -22,7 +22,7 @@ public class VehicleManager : MonoBehaviour
 	public void GameStart()
 	{
         // An out-of-range index leaves every vehicle in its current state.
-        if (m_currentVehicleIdx < vehicles.Count)
+        if (m_currentVehicleIdx >= 0 && m_currentVehicleIdx < vehicles.Count)
         {
             foreach (RCCCarControllerV2 g in VehicleRef)
             {

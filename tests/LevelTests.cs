@@ -82,6 +82,14 @@ public class LevelTests : SceneTest
         Assert.False(bus.PassangerView.activeSelf);
         Assert.True(level.Camera.gameObject.activeSelf);
         Assert.True(level.UI.PanelList[5].activeSelf);
+        bus.SpawnPassanger();
+        Run(1);
+        Assert.Equal(5, Object.FindObjectsOfType<SObjController>().Length);
+        BoxCollider follow = Add<BoxCollider>("Follow", new Vector3(20f, 0f, 0f));
+        follow.isTrigger = true;
+        GameObject walker = Object.Instantiate(bus.PassangerObj[0], follow.transform.position, Quaternion.identity);
+        Run(1);
+        Assert.Same(follow.transform, walker.transform.parent);
     }
 
     [Fact]

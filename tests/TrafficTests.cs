@@ -1,3 +1,4 @@
+using System.Reflection;
 using DG.Tweening;
 using UnityEngine;
 using Xunit;
@@ -51,6 +52,10 @@ public class TrafficTests : SceneTest
         Run(1);
         Assert.Same(player, ai.Target);
         Assert.Equal(0.5f, ai.m_vehicle.steerInput, 2);
+        Assert.Equal(1f, ai.m_vehicle.throttleInput);
+        typeof(EdysTargetAI).GetField("TriggerUse", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ai, false);
+        ai.m_vehicle.throttleInput = 0f;
+        Run(1);
         Assert.Equal(1f, ai.m_vehicle.throttleInput);
     }
 

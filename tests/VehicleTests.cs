@@ -130,7 +130,10 @@ public class VehicleTests : SceneTest
     [Fact]
     public void RayHelpersSkipTheBusAndReturnTheNearestHitOrTheirLimit()
     {
-        ManagerOnTruck bus = Start().Buses[0];
+        Level level = Level.Build();
+        level.Buses[0].gameObject.AddComponent<BoxCollider>();
+        Engine.Step();
+        ManagerOnTruck bus = level.Buses[0];
         bus.gameObject.layer = 8;
         Add<BoxCollider>("Wall", new Vector3(-1f, 1f, 15f));
         Assert.Equal(new Vector3(-1f, 1f, 14.5f), bus.RaycastOthers(new Vector3(-1f, 1f, -10f), new Vector3(-1f, 1f, 20f)));
