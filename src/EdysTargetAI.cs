@@ -39,10 +39,10 @@ public class EdysTargetAI : MonoBehaviour
     public AIEventTrigger LeftINTurn;
     public AIEventTrigger RightINTurn;
 
-    private bool tightTurn;
-    private bool sideTurn;
-    private bool tightTurn1;
-    private bool sideTurn1;
+    private bool tightTurnRight;
+    private bool sideTurnRight;
+    private bool tightTurnLeft;
+    private bool sideTurnLeft;
     private bool BrakeTurn;
     public string CarSpeed;
 
@@ -92,21 +92,20 @@ public class EdysTargetAI : MonoBehaviour
     void Update()
     {
         // Sensors are read first so this frame's inputs use current trigger contents.
-        CalulateEvent();
+        CalculateEvent();
         if (UtilityOn)
         {
             FollowWaypoint();
         }
         }
 
-    void CalulateEvent()
+    void CalculateEvent()
     {
-        // RightTurn feeds tightTurn and LeftTurn feeds tightTurn1.
-        tightTurn = RightTurn.TriggerOn;
-        tightTurn1 = LeftTurn.TriggerOn;
+        tightTurnRight = RightTurn.TriggerOn;
+        tightTurnLeft = LeftTurn.TriggerOn;
         BrakeTurn = BrakeMidTurn.TriggerOn;
-        sideTurn = RightINTurn.TriggerOn;
-        sideTurn1 = LeftINTurn.TriggerOn;
+        sideTurnRight = RightINTurn.TriggerOn;
+        sideTurnLeft = LeftINTurn.TriggerOn;
 
         CarSpeed = m_vehicle.speed.ToString();
     }
@@ -149,7 +148,7 @@ public class EdysTargetAI : MonoBehaviour
             // Steer based on the direction to the waypoint
             float steer = Mathf.Clamp((targetAngle) * 0.1f, -1f, 1f) * Mathf.Sign(m_vehicle.speed);
 
-            if (TriggerUse && !sideTurn && !sideTurn1 && !tightTurn && !tightTurn1)
+            if (TriggerUse && !sideTurnRight && !sideTurnLeft && !tightTurnRight && !tightTurnLeft)
             {
                 m_vehicle.steerInput = 0f;
             }
@@ -173,12 +172,12 @@ public class EdysTargetAI : MonoBehaviour
         {
             // Full lock applies only when one side alone is occupied. If both are occupied, the
             // computed steer is kept.
-            if (tightTurn && !tightTurn1)
+            if (tightTurnRight && !tightTurnLeft)
             {
                 m_vehicle.steerInput = -1;
             }
 
-            if (tightTurn1 && !tightTurn)
+            if (tightTurnLeft && !tightTurnRight)
             {
                 m_vehicle.steerInput = 1;
             }
@@ -188,7 +187,7 @@ public class EdysTargetAI : MonoBehaviour
         // while it is positive.
         if (m_vehicle.throttleInput > 0)
         {
-            if (sideTurn || sideTurn1)
+            if (sideTurnRight || sideTurnLeft)
             {
                 m_vehicle.throttleInput = 0;
                 m_vehicle.handbrakeInput = 1;
@@ -216,7 +215,7 @@ public class EdysTargetAI : MonoBehaviour
         }
 
         // Full throttle only when no sensor is active; otherwise the inputs set above stay.
-        if (!sideTurn && !sideTurn1 && !tightTurn && !tightTurn1 && !BrakeTurn)
+        if (!sideTurnRight && !sideTurnLeft && !tightTurnRight && !tightTurnLeft && !BrakeTurn)
         {
             m_vehicle.throttleInput = 1;
             m_vehicle.handbrakeInput = 0;
