@@ -74,7 +74,7 @@ public class ManagerOnTruck : MonoBehaviour {
 	public bool TempTest = false;
 	// Use this for initialization
 	void Start () {
-		SteerInt ();
+		SteerInit ();
 		HealthCollideActive = true;
 		m_colliders = GetComponentsInChildren<Collider>(true);
 		m_colLayers = new int[m_colliders.Length];
@@ -338,7 +338,7 @@ public class ManagerOnTruck : MonoBehaviour {
 	}
 
 	#region Steering_Code
-	private void SteerInt()
+	private void SteerInit()
 	{
 		// Steering Cal.
 		_steeringWheelGuiScale = Screen.width * (1.0f / 2.7f) * (steeringWheelGuiScale / 256.0f);
@@ -474,15 +474,14 @@ public class ManagerOnTruck : MonoBehaviour {
 
 	#endregion
 
-	#region Equestrian
+	#region Raycast
 
 	/// <summary>
 	/// Searches across the whole scene for nearest colliders to ray.
 	/// </summary>
-	public float SphereRaycastOthers(Vector3 origin, Vector3 direction, float radius, float maxDistance, int layerMask = -5)
+	public float SphereRaycastOthers(Vector3 origin, Vector3 direction, float radius, float maxDistance, int layerMask = Physics.DefaultRaycastLayers)
 	{
-		// The colliders move to layer 2 during the cast; the default mask -5 is ~(1 << 2), which
-		// skips that layer.
+		// The colliders move to layer 2 during the cast, a layer the default mask skips.
 		DisableCollidersRaycast();
 		RaycastHit hit;
 		bool Result = Physics.SphereCast(origin, radius, direction, out hit, maxDistance, layerMask);
@@ -495,7 +494,7 @@ public class ManagerOnTruck : MonoBehaviour {
 	/// <summary>
 	/// Searches across the whole scene for nearest colliders to ray.
 	/// </summary>
-	public Vector3 RaycastOthers(Vector3 from, Vector3 to, int layerMask = -5)
+	public Vector3 RaycastOthers(Vector3 from, Vector3 to, int layerMask = Physics.DefaultRaycastLayers)
 	{
 		Vector3 direction = to - from;
 		DisableCollidersRaycast();

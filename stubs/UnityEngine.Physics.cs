@@ -76,6 +76,7 @@ namespace UnityEngine
 
     public static class Physics
     {
+        public const int DefaultRaycastLayers = ~(1 << 2);
         internal static readonly HashSet<KeyValuePair<Collider, Collider>> contacts = new HashSet<KeyValuePair<Collider, Collider>>();
 
         static List<Collider> Colliders()
