@@ -7,7 +7,7 @@ public class AbMobObject : MonoBehaviour {
         if (AdmoveRemove)
         {
             // The manager is looked up only when AdmoveRemove is set; otherwise it stays null.
-            AdmobInstance = (adMobManager)FindObjectOfType(typeof(adMobManager));
+            AdmobInstance = FindObjectOfType<adMobManager>();
         }
     }
     public void AdMobCall(int num)

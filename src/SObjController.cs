@@ -123,7 +123,7 @@ public class SObjController : MonoBehaviour
         // it below.
         if (other.name == "Follow" || other.GetComponent<TriggerNext>())
         {
-           if(other.GetComponent<TriggerNext>() && (other.GetComponent<TriggerNext>().Next!=null || other.GetComponent<TriggerNext>().Next))
+           if(other.GetComponent<TriggerNext>() && other.GetComponent<TriggerNext>().Next)
             {
                 target = other.GetComponent<TriggerNext>().Next.transform;
             }

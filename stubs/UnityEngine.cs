@@ -34,11 +34,6 @@ namespace UnityEngine
             Engine.destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
         }
 
-        public static Object FindObjectOfType(Type type)
-        {
-            return Engine.Live().FirstOrDefault(type.IsInstanceOfType);
-        }
-
         public static T FindObjectOfType<T>() where T : Object
         {
             return Engine.Live().OfType<T>().FirstOrDefault();
