@@ -509,17 +509,17 @@ public class UIManager : MonoBehaviour
             SetToggleUI(Option, false);
         }
     }
-    private void SetToggleUI(ToggleOption play,bool BoolOn)
+    private void SetToggleUI(ToggleOption Option,bool BoolOn)
     {
         if (BoolOn == true)
         {
-            play.First.SetActive(true);
-            play.Second.SetActive(false);
+            Option.First.SetActive(true);
+            Option.Second.SetActive(false);
         }
         else
         {
-            play.First.SetActive(false);
-            play.Second.SetActive(true);
+            Option.First.SetActive(false);
+            Option.Second.SetActive(true);
         }
     }
     public void DoReset()
@@ -778,7 +778,7 @@ public class UIManager : MonoBehaviour
     /// <summary>
     /// Opens the link and credits the coins; the button argument is not used.
     /// </summary>
-    private void EarnFreeSubs(Button buttonNum,float coin,string url)
+    private void EarnFreeSubs(Button button,float coin,string url)
     {
         MissionManager.instance.MoreGames(url);
         MissionManager.instance.UpdateCurrency(coin);
